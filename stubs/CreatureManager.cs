@@ -94,7 +94,7 @@ namespace CreatureManager
             }
 
             internal void Biome(int biome, bool c) => Set("Biome", biome, c, v => Spawn.m_biome = (Heightmap.Biome)v);
-            internal void Area(int area, bool c) => Set("Spawn area", (Heightmap.BiomeArea)area, c, v => Spawn.m_biomeArea = v);
+            internal void Area(int area, bool c) => Set("Spawn area", (SpawnArea)area, c, v => Spawn.m_biomeArea = (Heightmap.BiomeArea)v);
             internal void Altitude(float min, float max, bool c) =>
                 Range("Altitude", min, max, c, v => Spawn.m_minAltitude = v, v => Spawn.m_maxAltitude = v);
             internal void SpawnRadius(float min, float max, bool c) =>
