@@ -4,6 +4,7 @@
 // those methods are not inlined, so Harmony reaches every call. Game.StartGame is the game's start-up.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -625,6 +626,79 @@ public class Minimap : MonoBehaviour
     };
 }
 
+/// <summary>The game's network message: values written and read back in order.</summary>
+public class ZPackage
+{
+    private readonly MemoryStream m_stream = new();
+    private readonly BinaryWriter m_writer;
+    private readonly BinaryReader m_reader;
+
+    public ZPackage()
+    {
+        m_writer = new BinaryWriter(m_stream);
+        m_reader = new BinaryReader(m_stream);
+    }
+
+    public void Write(string data) => m_writer.Write(data);
+    public void Write(bool data) => m_writer.Write(data);
+    public void Write(int data) => m_writer.Write(data);
+    public void SetPos(int pos) => m_stream.Position = pos;
+    public string ReadString() => m_reader.ReadString();
+    public bool ReadBool() => m_reader.ReadBoolean();
+    public int ReadInt() => m_reader.ReadInt32();
+}
+
+/// <summary>
+/// The game's routed RPC: one instance is one peer's end of the network, the local game's is
+/// <see cref="instance"/>. Here peers are linked in memory: Connect joins a client to this server,
+/// and each side's m_onNewPeer runs, the client's first.
+/// </summary>
+public class ZRoutedRpc
+{
+    public const long Everybody = 0;
+    public static ZRoutedRpc instance;
+    private static long s_lastId;
+
+    public readonly long m_id = ++s_lastId;
+    public bool m_server;
+    public readonly List<ZRoutedRpc> m_peers = new();
+    public Action<long> m_onNewPeer;
+    public string m_disconnectReason;
+    private readonly Dictionary<int, Action<long, ZPackage>> m_functions = new();
+
+    public ZRoutedRpc(bool server) => m_server = server;
+
+    public void Register(string name, Action<long, ZPackage> f) => m_functions[name.GetStableHashCode()] = f;
+
+    public void InvokeRoutedRPC(long targetPeerID, string methodName, ZPackage package)
+    {
+        foreach (var peer in m_peers.Where(p => targetPeerID == Everybody || p.m_id == targetPeerID).ToList())
+            if (peer.m_functions.TryGetValue(methodName.GetStableHashCode(), out var f))
+            {
+                package.SetPos(0);
+                f(m_id, package);
+            }
+    }
+
+    public void Connect(ZRoutedRpc client)
+    {
+        m_peers.Add(client);
+        client.m_peers.Add(this);
+        client.m_onNewPeer?.Invoke(m_id);
+        m_onNewPeer?.Invoke(client.m_id);
+    }
+
+    /// <summary>Drops a peer; it is told why.</summary>
+    public void Disconnect(long peerID, string reason)
+    {
+        var peer = m_peers.First(p => p.m_id == peerID);
+        m_peers.Remove(peer);
+        peer.m_peers.Remove(this);
+        peer.m_disconnectReason = reason;
+        ZLog.LogWarning($"Peer {peerID} disconnected: {reason}");
+    }
+}
+
 /// <summary>
 /// The game's start-up, run by the host after the mod loader: the scene objects in the game's order
 /// with the game's own content, the world for a seed, then the local player.
@@ -656,6 +730,7 @@ public static class Game
 
         Localization.instance.SetupLanguage("English");
         ZDOMan.instance = new ZDOMan();
+        ZRoutedRpc.instance = new ZRoutedRpc(true);
         var main = new GameObject("_GameMain");
         main.AddComponent<ZNetScene>();
         main.AddComponent<ObjectDB>();
