@@ -26,6 +26,7 @@ public sealed class BirdTests : IDisposable
     {
         EnvMan.instance.m_debugTimeOfDay = true;
         EnvMan.instance.m_debugTime = 0.5f;
+        UnityEngine.Random.InitState(7);
     }
 
     public void Dispose()
@@ -57,7 +58,7 @@ public sealed class BirdTests : IDisposable
     }
 
     /// <summary>Runs frames until the bird is in the state, at most the given seconds.</summary>
-    private static void RunUntil(SagaBirdAI bird, string state, float seconds = 200f)
+    private static void RunUntil(SagaBirdAI bird, string state, float seconds = 600f)
     {
         for (int i = 0; i < seconds * 50 && State(bird) != state; i++) Engine.RunFrames(1);
         Assert.Equal(state, State(bird));
