@@ -20,12 +20,6 @@ namespace CreatureManager
         public Range(float min, float max) { this.min = min; this.max = max; }
     }
 
-    public class Drop
-    {
-        public Range Amount = new(1, 1);
-        public float DropChance = 100f;
-    }
-
     public class Creature
     {
         private readonly Core _core;
@@ -65,7 +59,7 @@ namespace CreatureManager
         }
 
         public Translations Localize() => _core.Localize();
-        public DropList<Drop> ConfigureDrops() => _core.Drops<Drop>(d => (d.Amount.min, d.Amount.max, d.DropChance));
+        public DropList<Range> ConfigureDrops() => _core.Drops<Range>(r => (r.min, r.max));
 
         /// <summary>The work a creature and a bird share: one spawn entry, its settings, names and drops.</summary>
         internal sealed class Core
@@ -128,10 +122,10 @@ namespace CreatureManager
                 return Replacements.Translations(token);
             }
 
-            internal DropList<TDrop> Drops<TDrop>(Func<TDrop, (float Min, float Max, float Chance)> read) where TDrop : new()
+            internal DropList<TRange> Drops<TRange>(Func<TRange, (float Min, float Max)> read)
             {
-                var drops = new DropList<TDrop>();
-                _drops = () => drops.Select(d => { var (min, max, chance) = read(d.Value); return (d.Key, min, max, chance); });
+                var drops = new DropList<TRange>();
+                _drops = () => drops.Select(d => { var (min, max) = read(d.Value.Amount); return (d.Key, min, max, d.Value.DropChance); });
                 return drops;
             }
 
@@ -156,13 +150,16 @@ namespace CreatureManager
 
 namespace Stubs
 {
-    /// <summary>Drops keyed by item prefab name; a name read for the first time adds its drop.</summary>
-    public sealed class DropList<TDrop> : Dictionary<string, TDrop> where TDrop : new()
+    /// <summary>A drop: its amount range and its chance in percent (100 = always).</summary>
+    public sealed class Drop<TRange>
     {
-        public new TDrop this[string item]
-        {
-            get => TryGetValue(item, out var drop) ? drop : base[item] = new TDrop();
-            set => base[item] = value;
-        }
+        public TRange Amount;
+        public float DropChance = 100f;
+    }
+
+    /// <summary>Drops keyed by item prefab name; a name read for the first time adds its drop.</summary>
+    public sealed class DropList<TRange> : Dictionary<string, Drop<TRange>>
+    {
+        public new Drop<TRange> this[string item] => TryGetValue(item, out var drop) ? drop : base[item] = new Drop<TRange>();
     }
 }

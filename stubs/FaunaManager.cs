@@ -17,12 +17,6 @@ namespace FaunaManager
         public Range(float min, float max) { this.min = min; this.max = max; }
     }
 
-    public class Drop
-    {
-        public Range Amount = new(1, 1);
-        public float DropChance = 100f;
-    }
-
     public class Fauna
     {
         private readonly Core _core;
@@ -62,6 +56,6 @@ namespace FaunaManager
         }
 
         public Translations Localize() => _core.Localize();
-        public DropList<Drop> ConfigureDrops() => _core.Drops<Drop>(d => (d.Amount.min, d.Amount.max, d.DropChance));
+        public DropList<Range> ConfigureDrops() => _core.Drops<Range>(r => (r.min, r.max));
     }
 }
