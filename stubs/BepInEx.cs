@@ -33,13 +33,11 @@ namespace BepInEx
     public abstract class BaseUnityPlugin : MonoBehaviour
     {
         public ConfigFile Config { get; }
-        protected ManualLogSource Logger { get; }
 
         protected BaseUnityPlugin()
         {
             var meta = GetType().GetCustomAttribute<BepInPlugin>();
             Config = new ConfigFile(Path.Combine(Paths.ConfigPath, meta.GUID + ".cfg"), true);
-            Logger = BepInEx.Logging.Logger.CreateLogSource(meta.Name);
         }
     }
 
@@ -160,15 +158,13 @@ namespace BepInEx.Configuration
         public ConfigDefinition Definition { get; }
         public ConfigDescription Description { get; }
         public Type SettingType { get; }
-        public object DefaultValue { get; }
         public abstract object BoxedValue { get; set; }
 
-        protected ConfigEntryBase(ConfigFile file, ConfigDefinition definition, Type type, object defaultValue, ConfigDescription description)
+        protected ConfigEntryBase(ConfigFile file, ConfigDefinition definition, Type type, ConfigDescription description)
         {
             ConfigFile = file;
             Definition = definition;
             SettingType = type;
-            DefaultValue = defaultValue;
             Description = description;
         }
 
@@ -185,7 +181,7 @@ namespace BepInEx.Configuration
         public event EventHandler SettingChanged;
 
         internal ConfigEntry(ConfigFile file, ConfigDefinition definition, T defaultValue, ConfigDescription description)
-            : base(file, definition, typeof(T), defaultValue, description) => _value = defaultValue;
+            : base(file, definition, typeof(T), description) => _value = defaultValue;
 
         public T Value
         {

@@ -31,9 +31,7 @@ public static class StringExtensionMethods
 
 public static class ZLog
 {
-    public static void Log(object o) => Console.WriteLine(o);
     public static void LogWarning(object o) => Console.WriteLine(o);
-    public static void LogError(object o) => Console.WriteLine(o);
 }
 
 /// <summary>Named by the plug-in's using alias; it calls none of its members.</summary>
@@ -55,8 +53,8 @@ public class World
 
 public class WorldGenerator
 {
-    public struct RiverPoint { public Vector2 p; public float w; }
-    public class River { public Vector2 p0, p1; public float widthMin, widthMax; }
+    public struct RiverPoint { }
+    public class River { }
 
     private static WorldGenerator m_instance;
     public static WorldGenerator instance => m_instance;
@@ -181,18 +179,12 @@ public class Localization
 {
     private static Localization s_instance;
     public static Localization instance => s_instance ??= new Localization();
-    private string m_language = "English";
     public Dictionary<string, string> m_translations = new();
 
     /// <summary>Loads a language's word table; the replacements add the plug-in's words here.</summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void SetupLanguage(string language)
-    {
-        m_language = language;
-        m_translations.Clear();
-    }
+    public void SetupLanguage(string language) => m_translations.Clear();
 
-    public string GetSelectedLanguage() => m_language;
     public void AddWord(string key, string text) => m_translations[key] = text;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -258,8 +250,7 @@ public class CraftingStation : MonoBehaviour
 public class Recipe : UnityEngine.Object
 {
     public ItemDrop m_item;
-    public int m_amount = 1, m_minStationLevel = 1;
-    public bool m_enabled = true;
+    public int m_minStationLevel = 1;
     public CraftingStation m_craftingStation;
     public Piece.Requirement[] m_resources = new Piece.Requirement[0];
 }
