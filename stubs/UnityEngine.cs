@@ -30,7 +30,6 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             var go = obj as GameObject ?? ((Component)obj).gameObject;
-            foreach (var child in go.transform.children.ToList()) Destroy(child.gameObject);
             foreach (var c in go.components.ToList())
             {
                 if (c is Behaviour { enabled: true }) Engine.Call(c, "OnDisable");
@@ -75,10 +74,6 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() =>
-            GetComponent<T>() is { } own ? own : transform.children.Select(c => c.gameObject.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
-        public T GetComponentInParent<T>() =>
-            GetComponent<T>() is { } own ? own : transform.parent == null ? default : transform.parent.gameObject.GetComponentInParent<T>();
     }
 
     public class Component : Object
@@ -87,24 +82,16 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         internal virtual Component Copy() => (Component)MemberwiseClone();
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
+        // No hierarchy here: every object stands alone, so its children and parents are itself.
+        public T GetComponentInChildren<T>() => gameObject.GetComponent<T>();
+        public T GetComponentInParent<T>() => gameObject.GetComponent<T>();
     }
 
     public class Transform : Component
     {
         public Vector3 position;
         public Quaternion rotation = Quaternion.identity;
-        public Transform parent;
-        internal readonly List<Transform> children = new();
         public Vector3 forward => rotation * Vector3.forward;
-
-        public void SetParent(Transform newParent)
-        {
-            parent?.children.Remove(this);
-            parent = newParent;
-            newParent?.children.Add(this);
-        }
     }
 
     public class Behaviour : Component
@@ -180,14 +167,14 @@ namespace UnityEngine
                 Time.time += deltaTime;
                 ForEachEnabled("Update");
                 foreach (var coroutine in Coroutines.ToList())
-                    if (Coroutines.Contains(coroutine) && coroutine.Owner.gameObject != null) coroutine.Step();
+                    if (Coroutines.Contains(coroutine) && Live.Contains(coroutine.Owner)) coroutine.Step();
             }
         }
 
         private static void ForEachEnabled(string method)
         {
             foreach (var c in Live.ToList())
-                if (c is Behaviour { enabled: true } b && b.gameObject != null && Live.Contains(c)) Call(c, method);
+                if (c is Behaviour { enabled: true } && Live.Contains(c)) Call(c, method);
         }
     }
 
@@ -197,7 +184,7 @@ namespace UnityEngine
         public static void Quit()
         {
             foreach (var c in Engine.Live.ToList())
-                if (c.gameObject != null && Engine.Live.Contains(c)) Object.Destroy(c.gameObject);
+                if (Engine.Live.Contains(c)) Object.Destroy(c.gameObject);
             Engine.Coroutines.Clear();
         }
     }
