@@ -204,7 +204,8 @@ namespace BepInEx.Configuration
         public bool SaveOnConfigSet { get; set; } = true;
         private readonly List<ConfigEntryBase> _entries = new();
         private Dictionary<(string, string), string> _fileValues = new();
-        private bool _reloading;
+        /// <summary>Set while values are read from the file, which needs no save.</summary>
+        private bool _loading;
 
         public ConfigFile(string configPath, bool saveOnInit)
         {
@@ -222,7 +223,7 @@ namespace BepInEx.Configuration
             var existing = _entries.FirstOrDefault(e => e.Definition.Section == section && e.Definition.Key == key);
             if (existing != null) return (ConfigEntry<T>)existing;
             var entry = new ConfigEntry<T>(this, new ConfigDefinition(section, key), defaultValue, configDescription ?? new ConfigDescription(""));
-            if (_fileValues.TryGetValue((section, key), out var text)) entry.SetSerializedValue(text);
+            if (_fileValues.TryGetValue((section, key), out var text)) Load(() => entry.SetSerializedValue(text));
             _entries.Add(entry);
             if (SaveOnConfigSet) Save();
             return entry;
@@ -230,7 +231,7 @@ namespace BepInEx.Configuration
 
         internal void OnSettingChanged()
         {
-            if (SaveOnConfigSet && !_reloading) Save();
+            if (SaveOnConfigSet && !_loading) Save();
         }
 
         public void Save()
@@ -252,13 +253,18 @@ namespace BepInEx.Configuration
         public void Reload()
         {
             _fileValues = Read();
-            _reloading = true;
-            try
+            Load(() =>
             {
                 foreach (var e in _entries)
                     if (_fileValues.TryGetValue((e.Definition.Section, e.Definition.Key), out var text)) e.SetSerializedValue(text);
-            }
-            finally { _reloading = false; }
+            });
+        }
+
+        private void Load(Action read)
+        {
+            _loading = true;
+            try { read(); }
+            finally { _loading = false; }
         }
 
         private Dictionary<(string, string), string> Read()

@@ -39,11 +39,7 @@ namespace ItemManager
         {
             Prefab = Replacements.Prefab(assetBundleFileName, prefabName, folderName);
             var shared = Prefab.GetComponent<ItemDrop>().m_itemData.m_shared;
-            var token = "item_" + prefabName.ToLower();
-            shared.m_name = "$" + token;
-            shared.m_description = "$" + token + "_description";
-            Name = Replacements.Translations(token);
-            Description = Replacements.Translations(token + "_description");
+            (Name, Description) = Replacements.Names("item", prefabName, (name, description) => (shared.m_name, shared.m_description) = (name, description));
             All.Add(this);
         }
 

@@ -42,11 +42,7 @@ namespace PieceManager
         {
             Prefab = Replacements.Prefab(assetBundleFileName, prefabName, folderName);
             var piece = Prefab.GetComponent<Piece>();
-            var token = "piece_" + prefabName.ToLower();
-            piece.m_name = "$" + token;
-            piece.m_description = "$" + token + "_description";
-            Name = Replacements.Translations(token);
-            Description = Replacements.Translations(token + "_description");
+            (Name, Description) = Replacements.Names("piece", prefabName, (name, description) => (piece.m_name, piece.m_description) = (name, description));
             All.Add(this);
         }
 

@@ -16,7 +16,7 @@ namespace Stubs
 {
     internal static class Replacements
     {
-        private static readonly Dictionary<string, (AssetBundle Bundle, Assembly Owner)> Bundles = new();
+        private static readonly Dictionary<string, AssetBundle> Bundles = new();
         /// <summary>Every prefab loaded from a bundle; they go into ZNetScene.</summary>
         internal static readonly List<GameObject> Prefabs = new();
         private static readonly List<Translations> Words = new();
@@ -30,13 +30,13 @@ namespace Stubs
             if (!Bundles.TryGetValue(bundleName, out var bundle))
             {
                 var suffix = "." + folder + "." + bundleName;
-                var owner = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
-                    .First(a => a.GetManifestResourceNames().Any(r => r.EndsWith(suffix)));
-                using var stream = owner.GetManifestResourceStream(owner.GetManifestResourceNames().First(r => r.EndsWith(suffix)));
-                Bundles[bundleName] = bundle = (AssetBundle.LoadFromStream(stream), owner);
+                var (owner, resource) = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
+                    .SelectMany(a => a.GetManifestResourceNames().Select(r => (Assembly: a, Name: r))).First(r => r.Name.EndsWith(suffix));
+                using var stream = owner.GetManifestResourceStream(resource);
+                Bundles[bundleName] = bundle = AssetBundle.LoadFromStream(stream);
                 _config = Chainloader.ManagerObject.GetComponents<BaseUnityPlugin>().First(p => p.GetType().Assembly == owner).Config;
             }
-            var prefab = bundle.Bundle.LoadAsset<GameObject>(prefabName)
+            var prefab = bundle.LoadAsset<GameObject>(prefabName)
                          ?? throw new ArgumentException($"{prefabName} is not in the bundle {bundleName}");
             if (!Prefabs.Contains(prefab)) Prefabs.Add(prefab);
             return prefab;
@@ -52,6 +52,17 @@ namespace Stubs
             var entry = _config.Bind(section, key, value, new ConfigDescription(""));
             apply(entry.Value);
             entry.SettingChanged += (_, _) => apply(entry.Value);
+        }
+
+        /// <summary>
+        /// Gives a prefab the name and description tokens of its kind ("item", "piece") and returns the
+        /// words of both, to be filled per language.
+        /// </summary>
+        internal static (Translations Name, Translations Description) Names(string kind, string prefabName, Action<string, string> setTokens)
+        {
+            var token = kind + "_" + prefabName.ToLower();
+            setTokens("$" + token, "$" + token + "_description");
+            return (Translations(token), Translations(token + "_description"));
         }
 
         internal static Translations Translations(string token)
