@@ -111,6 +111,20 @@ public sealed class BirdTests : IDisposable
     }
 
     [Fact]
+    public void Bird_ReachesAFreePerchNearTheEdgeOfItsSearchRange()
+    {
+        var bird = Bird(Home + new Vector3(0f, Ground(Home) + 10f, 0f));
+        Engine.RunFrames(1);
+        var perch = Perch(new Vector3(0f, 0f, -45f));
+        Field(bird, "m_wpTimer").SetValue(100f);
+        Field(bird, "m_flyTimer").SetValue(100f);
+        RunUntil(bird, "FlyingToPerch", 1f);
+        Assert.InRange(Vector3.Distance(bird.transform.position, perch.transform.position), 40f, 50f);
+        for (int i = 0; i < 60 * 50 && State(bird) == "FlyingToPerch"; i++) Engine.RunFrames(1);
+        Assert.Equal("Perched", State(bird));
+    }
+
+    [Fact]
     public void Bird_TakesOffAfterItsLandingTime_OrWhenAPlayerComesNear()
     {
         var (bird, perch) = Perched();

@@ -473,8 +473,8 @@ namespace BiomesJungle
 			.ConfigureHealth(300f, true)
 			.ConfigureRegenAllHpTime(120f, true);
 			GnomeFighter.Localize()
-			.Portuguese_Brazilian("Gnomo Arqueiro")
-			.English("Gnome Archer");
+			.Portuguese_Brazilian("Gnomo Lutador")
+			.English("Gnome Fighter");
 
 			//CREATURE GNOMEFIGHTER DROPS
 			var drops6 = GnomeFighter.ConfigureDrops();
@@ -519,8 +519,8 @@ namespace BiomesJungle
 			.ConfigureHealth(300f, true)
 			.ConfigureRegenAllHpTime(120f, true);
 			GnomePriest.Localize()
-			.Portuguese_Brazilian("Gnomo Arqueiro")
-			.English("Gnome Archer");
+			.Portuguese_Brazilian("Gnomo Sacerdote")
+			.English("Gnome Priest");
 
 			//CREATURE GNOMEPRIEST DROPS
 			var drops7 = GnomePriest.ConfigureDrops();
@@ -569,8 +569,8 @@ namespace BiomesJungle
 			.ConfigureHealth(300f, true)
 			.ConfigureRegenAllHpTime(120f, true);
 			GnomeWarrior.Localize()
-			.Portuguese_Brazilian("Gnomo Arqueiro")
-			.English("Gnome Archer");
+			.Portuguese_Brazilian("Gnomo Guerreiro")
+			.English("Gnome Warrior");
 
 			//CREATURE GNOMEWARRIOR DROPS
 			var drops8 = GnomeWarrior.ConfigureDrops();
@@ -583,20 +583,20 @@ namespace BiomesJungle
 			
 			//ITEM GNOMEWARRIOR DAMAGE 1
 			ItemManager.Item GnomeWarrior_Atk1 = new ItemManager.Item("mar_biomejungle", "GnomeWarrior_Atk1", "assets");
-			GnomeWarrior_Atk1.Name.English("GnomeFighter Atk1");
-			GnomeWarrior_Atk1.Description.English("GnomeFighter Atk1");
+			GnomeWarrior_Atk1.Name.English("GnomeWarrior Atk1");
+			GnomeWarrior_Atk1.Description.English("GnomeWarrior Atk1");
 			GnomeWarrior_Atk1.Configurable = ItemManager.Configurability.Stats;
 			
 			//ITEM GNOMEWARRIOR DAMAGE 2
 			ItemManager.Item GnomeWarrior_Atk2 = new ItemManager.Item("mar_biomejungle", "GnomeWarrior_Atk2", "assets");
-			GnomeWarrior_Atk2.Name.English("GnomeFighter Atk2");
-			GnomeWarrior_Atk2.Description.English("GnomeFighter Atk2");
+			GnomeWarrior_Atk2.Name.English("GnomeWarrior Atk2");
+			GnomeWarrior_Atk2.Description.English("GnomeWarrior Atk2");
 			GnomeWarrior_Atk2.Configurable = ItemManager.Configurability.Stats;
 
 			//ITEM GNOMEWARRIOR DAMAGE 3
 			ItemManager.Item GnomeWarrior_Atk3 = new ItemManager.Item("mar_biomejungle", "GnomeWarrior_Atk3", "assets");
-			GnomeWarrior_Atk3.Name.English("GnomeFighter Atk3");
-			GnomeWarrior_Atk3.Description.English("GnomeFighter Atk3");
+			GnomeWarrior_Atk3.Name.English("GnomeWarrior Atk3");
+			GnomeWarrior_Atk3.Description.English("GnomeWarrior Atk3");
 			GnomeWarrior_Atk3.Configurable = ItemManager.Configurability.Stats;
 			
 			//ITEM GNOMEWARRIOR RAGDOLL

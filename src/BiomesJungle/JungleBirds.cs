@@ -350,7 +350,7 @@ namespace BiomesJungle
             m_perchApproachTimer += dt;
 
             // Timeout de segurança — se demorar demais, cancela e volta a voar
-            if (m_perchApproachTimer > 8f)
+            if (m_perchApproachTimer > 8f + m_perchSearchRange / m_flySpeed)
             {
                 if (m_currentPerch != null) m_currentPerch.Release();
                 m_currentPerch = null;
