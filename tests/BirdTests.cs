@@ -120,8 +120,7 @@ public sealed class BirdTests : IDisposable
         Field(bird, "m_flyTimer").SetValue(100f);
         RunUntil(bird, "FlyingToPerch", 1f);
         Assert.InRange(Vector3.Distance(bird.transform.position, perch.transform.position), 40f, 50f);
-        for (int i = 0; i < 60 * 50 && State(bird) == "FlyingToPerch"; i++) Engine.RunFrames(1);
-        Assert.Equal("Perched", State(bird));
+        RunUntil(bird, "Perched", 20f);
     }
 
     [Fact]
