@@ -1465,9 +1465,9 @@ namespace BiomesJungle
 		/// Counts every ZDO whose prefab hash matches, across all sectors. The cost grows with the
 		/// total number of networked objects. ZDOMan.instance must already exist, or this throws.
 		/// </summary>
-		private static int GetZDO(int prefabHash)
+		private static int CountZDOs(int prefabHash)
 		{
-			int num = 0;
+			int count = 0;
 			for (int i = 0; i < ZDOMan.instance.m_objectsBySector.Length; i++)
 			{
 				List<ZDO> list = ZDOMan.instance.m_objectsBySector[i];
@@ -1479,21 +1479,20 @@ namespace BiomesJungle
 				}
 				for (int j = 0; j < list.Count; j++)
 				{
-					ZDO zDO = list[j];
-					if (zDO.GetPrefab() == prefabHash)
+					if (list[j].GetPrefab() == prefabHash)
 					{
-						num++;
+						count++;
 					}
 				}
 			}
-			return num;
+			return count;
 		}
 		/// <summary>
-		/// Same full scan as GetZDO. The result is a world-wide count, not a per-area one.
+		/// Same full scan as CountZDOs. The result is a world-wide count, not a per-area one.
 		/// </summary>
 		private static int GetPrefabCount(int prefabHash)
 		{
-			int num = 0;
+			int count = 0;
 			for (int i = 0; i < ZDOMan.instance.m_objectsBySector.Length; i++)
 			{
 				List<ZDO> list = ZDOMan.instance.m_objectsBySector[i];
@@ -1503,14 +1502,13 @@ namespace BiomesJungle
 				}
 				for (int j = 0; j < list.Count; j++)
 				{
-					ZDO zDO = list[j];
-					if (zDO.GetPrefab() == prefabHash)
+					if (list[j].GetPrefab() == prefabHash)
 					{
-						num++;
+						count++;
 					}
 				}
 			}
-			return num;
+			return count;
 		}
 	}
 }
