@@ -402,8 +402,7 @@ namespace BiomesJungle
                 transform.position = targetPos;
                 transform.rotation = m_currentPerch.transform.rotation;
 
-                if (dist < 0.3f)
-                    m_landedTimer = 0f;
+                m_landedTimer = 0f;
 
                 m_landDuration = Random.Range(m_landDurationMin, m_landDurationMax);
                 m_state        = BirdState.Perched;
